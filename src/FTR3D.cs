@@ -238,7 +238,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                     // CrossCheck is the older boolean form of the point check; it is converted
                     // through LoadOldVersion, and a later PointCheck element, when present,
                     // overrides that result.
-                    if (reader2.ReadToNextSibling("CrossCheck"))
+                    if (reader2.IsStartElement("CrossCheck"))
                     {
                         string strCheck = reader2.ReadElementString().ToUpper();
                         bool bCheck = false;
@@ -249,7 +249,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                         property.PointCheck = property.LoadOldVersion(bCheck);
                     }
     
-                    if (reader2.ReadToNextSibling("PointCheck"))
+                    if (reader2.IsStartElement("PointCheck"))
                     {
                         string pataCheck = reader2.ReadElementString();
                         // Enum.Parse throws on a name that is not a PointCheckType member, so a

@@ -259,7 +259,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 					
 					// CrossCheck is the older boolean form and is converted by LoadOldVersion. It
 					// is read before PointCheck, so when both are present PointCheck wins.
-					if(_read.ReadToNextSibling("CrossCheck"))
+					if(_read.IsStartElement("CrossCheck"))
 					{
 						strCheck = _read.ReadElementString().ToUpper();
 						bool bCheck = false;
@@ -268,7 +268,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 						cp.PointCheck = cp.LoadOldVersion(bCheck);
 					}
 					
-					if(_read.ReadToNextSibling("PointCheck"))
+					if(_read.IsStartElement("PointCheck"))
 					{
 						// Enum.Parse throws on any name that is not a PointCheckType member. An
 						// unknown value aborts the rest of the read.

@@ -151,6 +151,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 					ActionGeom.Geometry = aGeomEntity;
 					raise_OnUpdate(ActionGeom, new LinkEventArgs(NotifyReason.LinkLost));
 				}
+				subReader.ReadEndElement();
 
 				subReader.ReadToNextSibling("UseGap");
 				subReader.ReadToDescendant("Value");
