@@ -217,9 +217,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                     if (property.Function != null)
                     {
                         reader2.ReadToNextSibling("Function");
-                        // The outer reader is passed here, not reader2; the subtree reader shares
-                        // its position, so reading through either advances both.
-                        property.Function.ReadTemplate(reader);
+                        property.Function.ReadTemplate(reader2);
                     }
                     reader2.ReadToNextSibling("UseNodeOnlyOption");
                     string useOnlyOpt = reader2.ReadElementString();

@@ -245,7 +245,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 					if(cp.Function != null)
 					{
 						_read.ReadToNextSibling("Function");
-						cp.Function.ReadTemplate(reader);
+						cp.Function.ReadTemplate(_read);
 					}
 					
 					_read.ReadToNextSibling("UseNodeOnlyOption");

@@ -36,9 +36,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
             m_childBaseGeom = new Child<ContactGeom3D, Update> ( this );
             m_childActionGeom = new Child<ContactGeom3DNF, Update> ( this );
 
-            // A ContactGeom3DNF is assigned to the ContactGeom3D base slot here, while Initialize
-            // creates a plain ContactGeom3D for the same slot.
-            BaseGeom = new ContactGeom3DNF ( Resource.GetText("ID_MESH_BaseGeometry") );
+            BaseGeom = new ContactGeom3D ( Resource.GetText("ID_MESH_BaseGeometry") );
 
             m_staFriCoef = new Child<Variable, Update> ( this );
             m_dynFriCoef = new Child<Variable, Update> ( this );

@@ -35,6 +35,9 @@ namespace IXRANEX.FE.Contact.Tests
             Assert.Equal("100", ntsf.StictionVelocity.Text);
             Assert.Equal("150", ntsf.DynamicThreshold.Text);
             Assert.NotNull(ntsf.ActionGeom);
+            // The base is the surface side, so its holder is not the mesh holder.
+            ntsf.BaseGeom.IsRepresentedAsBSurface = true;
+            Assert.True(ntsf.BaseGeom.IsRepresentedAsBSurface);
         }
 
         [Fact]
