@@ -312,14 +312,14 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
             VectorBase[] boxLines = new VectorBase[7];
             // The first box is set 40 percent of the way from the base point and opens back toward
             // it by one fifth of the line.
-            line[0] = (VectorBase)points[0] + ((VectorBase)(dirLine * 0.4)) + ((VectorBase)(dirV * size));
-            line[1] = (VectorBase)points[0] + ((VectorBase)(dirLine * 0.4)) - ((VectorBase)(dirV * size));
+            line[0] = points[0] + (dirLine * 0.4) + (dirV * size);
+            line[1] = points[0] + (dirLine * 0.4) - (dirV * size);
             boxLines[0] = line[1];
-            boxLines[1] = (VectorBase)(line[1] + (VectorBase)(dirV2 * size)) - (VectorBase)(dirLine / 5);
-            boxLines[2] = (VectorBase)(line[0] + (VectorBase)(dirV2 * size)) - (VectorBase)(dirLine / 5);
+            boxLines[1] = line[1] + (dirV2 * size) - (dirLine / 5);
+            boxLines[2] = line[0] + (dirV2 * size) - (dirLine / 5);
             boxLines[3] = line[0];
-            boxLines[4] = (VectorBase)(line[0] - (VectorBase)(dirV2 * size)) - (VectorBase)(dirLine / 5);
-            boxLines[5] = (VectorBase)(line[1] - (VectorBase)(dirV2 * size)) - (VectorBase)(dirLine / 5);
+            boxLines[4] = line[0] - (dirV2 * size) - (dirLine / 5);
+            boxLines[5] = line[1] - (dirV2 * size) - (dirLine / 5);
             boxLines[6] = line[1];
     
             canvas.DrawPolyline(line);
@@ -327,35 +327,35 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
     
             // The second box is set 40 percent back from the action point and opens toward it,
             // mirroring the first.
-            line[0] = (VectorBase)points[1] - ((VectorBase)(dirLine * 0.4)) + ((VectorBase)(dirV * size));
-            line[1] = (VectorBase)points[1] - ((VectorBase)(dirLine * 0.4)) - ((VectorBase)(dirV * size));
+            line[0] = points[1] - (dirLine * 0.4) + (dirV * size);
+            line[1] = points[1] - (dirLine * 0.4) - (dirV * size);
             boxLines[0] = line[1];
-            boxLines[1] = (VectorBase)(line[1] + (VectorBase)(dirV2 * size)) + (VectorBase)(dirLine / 5);
-            boxLines[2] = (VectorBase)(line[0] + (VectorBase)(dirV2 * size)) + (VectorBase)(dirLine / 5);
+            boxLines[1] = line[1] + (dirV2 * size) + (dirLine / 5);
+            boxLines[2] = line[0] + (dirV2 * size) + (dirLine / 5);
             boxLines[3] = line[0];
-            boxLines[4] = (VectorBase)(line[0] - (VectorBase)(dirV2 * size)) + (VectorBase)(dirLine / 5);
-            boxLines[5] = (VectorBase)(line[1] - (VectorBase)(dirV2 * size)) + (VectorBase)(dirLine / 5);
+            boxLines[4] = line[0] - (dirV2 * size) + (dirLine / 5);
+            boxLines[5] = line[1] - (dirV2 * size) + (dirLine / 5);
             boxLines[6] = line[1];
     
             // The three chevrons on the action side sit at half width above, on, and half width
             // below the line, marking the flexible side of the symbol.
-            VectorBase orgVec = (VectorBase)points[1] - ((VectorBase)(dirLine * 0.4)) + (VectorBase)((VectorBase)(dirV * size) / 2);
+            VectorBase orgVec = points[1] - (dirLine * 0.4) + (dirV * size) / 2;
             VectorBase[] upLines = new VectorBase[3];
             upLines[1] = orgVec;
-            upLines[0] = (VectorBase)upLines[1] + (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
-            upLines[2] = (VectorBase)upLines[1] - (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
+            upLines[0] = upLines[1] + (dirV2 * size) + (dirLine / 5);
+            upLines[2] = upLines[1] - (dirV2 * size) + (dirLine / 5);
     
-            VectorBase orgVec1 = (VectorBase)points[1] - (VectorBase)(dirLine * 0.4);
+            VectorBase orgVec1 = points[1] - (dirLine * 0.4);
             VectorBase[] upLines1 = new VectorBase[3];
             upLines1[1] = orgVec1;
-            upLines1[0] = (VectorBase)upLines1[1] + (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
-            upLines1[2] = (VectorBase)upLines1[1] - (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
+            upLines1[0] = upLines1[1] + (dirV2 * size) + (dirLine / 5);
+            upLines1[2] = upLines1[1] - (dirV2 * size) + (dirLine / 5);
     
-            VectorBase orgVec2 = (VectorBase)points[1] - ((VectorBase)(dirLine * 0.4)) - (VectorBase)((VectorBase)(dirV * size) / 2);
+            VectorBase orgVec2 = points[1] - (dirLine * 0.4) - (dirV * size) / 2;
             VectorBase[] upLines2 = new VectorBase[3];
             upLines2[1] = orgVec2;
-            upLines2[0] = (VectorBase)upLines2[1] + (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
-            upLines2[2] = (VectorBase)upLines2[1] - (VectorBase)(dirV2 * size) + (VectorBase)(dirLine / 5);
+            upLines2[0] = upLines2[1] + (dirV2 * size) + (dirLine / 5);
+            upLines2[2] = upLines2[1] - (dirV2 * size) + (dirLine / 5);
     
             canvas.DrawPolyline(line);
             canvas.DrawPolyline(boxLines);
