@@ -155,7 +155,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                 return;
 
             // When both points coincide, the action point is moved one icon size along the base
-            // direction. Otherwise num1 would be zero and the symbol frame below would collapse.
+            // direction. Otherwise dirLine would be zero and the symbol frame below would collapse.
             if (pts[0] == pts[1])
             {
                 Document3D doc = Document as Document3D;
@@ -165,14 +165,14 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 
             canvas.DrawPolyline(pts);
 
-            VectorBase num1, num11, num111;
-            // Symbol frame: num1 runs from base to action point, num11 is orthogonal to it, and
-            // num111 is their product normalized to unit length. num111 is only a valid unit
-            // vector when num1 is not zero.
-            num1 = (VectorBase)(pts[1] - pts[0]);
-            num11 = num1.GetOrthoVector();
-            num111 = (VectorBase)(num1 * num11);
-            num111.MakeUnitVector();
+            VectorBase dirLine, dirV, dirV2;
+            // Symbol frame: dirLine runs from base to action point, dirV is orthogonal to it, and
+            // dirV2 is their product normalized to unit length. dirV2 is only a valid unit
+            // vector when dirLine is not zero.
+            dirLine = pts[1] - pts[0];
+            dirV = dirLine.GetOrthoVector();
+            dirV2 = dirLine * dirV;
+            dirV2.MakeUnitVector();
 
             VectorBase[][] line;
             VectorBase[][] line1;
@@ -188,22 +188,22 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 
             // Crossbar across the connecting line, 40% of the way from the base point and with a
             // half-width of r. For example, with a span of 10 the bar sits at 4.
-            line[0] = new VectorBase[] { pts[0] + (VectorBase)(num1*0.4) + (VectorBase)(num11*r), pts[0] + (VectorBase)(num1*0.4) - (VectorBase)(num11*r) };
-            // Closed loop through both bar ends and their offsets of ±num111*r, each pulled back
+            line[0] = new VectorBase[] { pts[0] + (dirLine*0.4) + (dirV*r), pts[0] + (dirLine*0.4) - (dirV*r) };
+            // Closed loop through both bar ends and their offsets of ±dirV2*r, each pulled back
             // by a fifth of the span toward the base point. The last point repeats the first to
             // close the loop.
-            line1[0] = new VectorBase[] { line[0][1], (VectorBase)((line[0][1] + (VectorBase)(num111*r)) - (VectorBase)(num1/5)), (VectorBase)((line[0][0] + (VectorBase)(num111*r)) - (VectorBase)(num1/5)), line[0][0], (VectorBase)((line[0][0] - (VectorBase)(num111*r)) - (VectorBase)(num1/5)), (VectorBase)((line[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5)), line[0][1] };
-            // The middle points of these three strokes sit at +r/2, 0 and -r/2 along num11. Their
+            line1[0] = new VectorBase[] { line[0][1], line[0][1] + (dirV2*r) - (dirLine/5), line[0][0] + (dirV2*r) - (dirLine/5), line[0][0], line[0][0] - (dirV2*r) - (dirLine/5), line[0][1] - (dirV2*r) - (dirLine/5), line[0][1] };
+            // The middle points of these three strokes sit at +r/2, 0 and -r/2 along dirV. Their
             // ends are filled in below once the middle point exists.
-            line2[0] = new VectorBase[] { new VectorBase(), pts[0] + (VectorBase)(num1*0.4)+(VectorBase)((num11*r)/2), new VectorBase() };
-            line3[0] = new VectorBase[] { new VectorBase(), (VectorBase)(pts[0] + (VectorBase)(num1*0.4)), new VectorBase() };
-            line4[0] = new VectorBase[] { new VectorBase(), (VectorBase)(pts[0] + (VectorBase)(num1*0.4))-(VectorBase)((num11*r)/2), new VectorBase() };
-            line2[0][0] = line2[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line2[0][2] = (VectorBase)(line2[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
-            line3[0][0] = line3[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line3[0][2] = (VectorBase)(line3[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
-            line4[0][0] = line4[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line4[0][2] = (VectorBase)(line4[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
+            line2[0] = new VectorBase[] { new VectorBase(), pts[0] + (dirLine*0.4)+(dirV*r)/2, new VectorBase() };
+            line3[0] = new VectorBase[] { new VectorBase(), pts[0] + (dirLine*0.4), new VectorBase() };
+            line4[0] = new VectorBase[] { new VectorBase(), pts[0] + (dirLine*0.4)-(dirV*r)/2, new VectorBase() };
+            line2[0][0] = line2[0][1] + (dirV2*r) - (dirLine/5);
+            line2[0][2] = line2[0][1] - (dirV2*r) - (dirLine/5);
+            line3[0][0] = line3[0][1] + (dirV2*r) - (dirLine/5);
+            line3[0][2] = line3[0][1] - (dirV2*r) - (dirLine/5);
+            line4[0][0] = line4[0][1] + (dirV2*r) - (dirLine/5);
+            line4[0][2] = line4[0][1] - (dirV2*r) - (dirLine/5);
 
             canvas.DrawPolyline ( line[0] );
             canvas.DrawPolyline ( line1[0] );
@@ -212,18 +212,18 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
             canvas.DrawPolyline ( line4[0] );
 
             // The same symbol is mirrored at 40% from the action point. The offsets still subtract
-            // num1/5, so this half also leans toward the base point.
-            line[0] = new VectorBase[] { pts[1] - (VectorBase)(num1*0.4)+(VectorBase)(num11*r), (VectorBase)(pts[1] - (VectorBase)(num1*0.4)-(VectorBase)(num11*r))};
-            line1[0] = new VectorBase[] { line[0][1], (VectorBase)((line[0][1] + (VectorBase)(num111*r)) - (VectorBase)(num1/5)), (VectorBase)((line[0][0] + (VectorBase)(num111*r)) - (VectorBase)(num1/5) ), line[0][0], (VectorBase)((line[0][0] - (VectorBase)(num111*r)) - (VectorBase)(num1/5)), (VectorBase)((line[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5)), line[0][1] };
-            line2[0] = new VectorBase[] { new VectorBase(), (VectorBase)(pts[1] - (VectorBase)(num1*0.4))+(VectorBase)((num11*r)/2), new VectorBase() };
-            line3[0] = new VectorBase[] { new VectorBase(), (VectorBase)((pts[1] - (VectorBase)(num1*0.4))), new VectorBase() };
-            line4[0] = new VectorBase[] { new VectorBase (), (VectorBase)((pts[1] - (VectorBase)(num1*0.4))) - (VectorBase)((num11*r)/2), new VectorBase () };
-            line2[0][0] = line2[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line2[0][2] = (VectorBase)(line2[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
-            line3[0][0] = line3[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line3[0][2] = (VectorBase)(line3[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
-            line4[0][0] = line4[0][1] + (VectorBase)(num111*r) - (VectorBase)(num1/5);
-            line4[0][2] = (VectorBase)(line4[0][1] - (VectorBase)(num111*r)) - (VectorBase)(num1/5);
+            // dirLine/5, so this half also leans toward the base point.
+            line[0] = new VectorBase[] { pts[1] - (dirLine*0.4)+(dirV*r), pts[1] - (dirLine*0.4)-(dirV*r)};
+            line1[0] = new VectorBase[] { line[0][1], line[0][1] + (dirV2*r) - (dirLine/5), line[0][0] + (dirV2*r) - (dirLine/5), line[0][0], line[0][0] - (dirV2*r) - (dirLine/5), line[0][1] - (dirV2*r) - (dirLine/5), line[0][1] };
+            line2[0] = new VectorBase[] { new VectorBase(), pts[1] - (dirLine*0.4)+(dirV*r)/2, new VectorBase() };
+            line3[0] = new VectorBase[] { new VectorBase(), pts[1] - (dirLine*0.4), new VectorBase() };
+            line4[0] = new VectorBase[] { new VectorBase (), pts[1] - (dirLine*0.4) - (dirV*r)/2, new VectorBase () };
+            line2[0][0] = line2[0][1] + (dirV2*r) - (dirLine/5);
+            line2[0][2] = line2[0][1] - (dirV2*r) - (dirLine/5);
+            line3[0][0] = line3[0][1] + (dirV2*r) - (dirLine/5);
+            line3[0][2] = line3[0][1] - (dirV2*r) - (dirLine/5);
+            line4[0][0] = line4[0][1] + (dirV2*r) - (dirLine/5);
+            line4[0][2] = line4[0][1] - (dirV2*r) - (dirLine/5);
 
             canvas.DrawPolyline ( line[0] );
             canvas.DrawPolyline ( line1[0] );
