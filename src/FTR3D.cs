@@ -158,28 +158,27 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
             reader.MoveToContent();
             // Reading through a subtree keeps this method from moving past the end of its own
             // element, so the caller's reader stays positioned for the next sibling.
-            XmlReader reader2 = reader.ReadSubtree();
+            XmlReader subReader = reader.ReadSubtree();
             try
             {
-                reader2.ReadToDescendant("FTR3D");
+                subReader.ReadToDescendant("FTR3D");
     
                 // Contact
-                reader2.ReadToDescendant("Contact");
-                base.ReadTemplateImpl(reader2);
+                subReader.ReadToDescendant("Contact");
+                base.ReadTemplateImpl(subReader);
     
                 // Base Geometry
-                reader2.ReadToNextSibling("BaseGeometry");
-                reader2.ReadToDescendant("FullName");
+                subReader.ReadToNextSibling("BaseGeometry");
+                subReader.ReadToDescendant("FullName");
 
-                string strBase = reader2.ReadElementString();
+                string strBase = subReader.ReadElementString();
                 ObjectBase objBase = Document.Find(strBase);
                 // The link is only replaced when the named object exists and differs from the
                 // current one, so an unknown name keeps the existing base geometry and raises no
                 // update.
                 if ((objBase != null) && objBase != BaseGeom.Geometry)
                 {
-                    IContactable objBaseOld = objBase as IContactable;
-                    BaseGeom.Geometry = objBaseOld;
+                    BaseGeom.Geometry = objBase as IContactable;
                     this.raise_OnUpdate(BaseGeom, new LinkEventArgs(NotifyReason.LinkReferenced));
 
                     // The navigator text is rebuilt after relinking so the model tree shows the
@@ -190,25 +189,24 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                 
                 // ReadEndElement closes BaseGeometry so the next sibling search starts at its
                 // level; the same order is repeated for ActionGeometry.
-                reader2.ReadEndElement();
+                subReader.ReadEndElement();
     
                 // Action Geometry
-                reader2.ReadToNextSibling("ActionGeometry");
-                reader2.ReadToDescendant("FullName");
+                subReader.ReadToNextSibling("ActionGeometry");
+                subReader.ReadToDescendant("FullName");
 
-                string strAction = reader2.ReadElementString();
+                string strAction = subReader.ReadElementString();
                 ObjectBase objAction = Document.Find(strAction);
                 if ((objAction != null) && objAction != ActionGeom.Geometry)
                 {
-                    IContactable objActionOld = objAction as IContactable;
-                    ActionGeom.Geometry = objActionOld;
+                    ActionGeom.Geometry = objAction as IContactable;
                     this.raise_OnUpdate(ActionGeom, new LinkEventArgs(NotifyReason.LinkReferenced));
 
                     string navigatorString = (this as INavigatorItem).GetModelNavigatorInformation();
                     Document.raise_OnChildUpdated(this, new DocumentEventArgs(navigatorString));
                 }
 
-                reader2.ReadEndElement();
+                subReader.ReadEndElement();
 
                 // Property
                 PropertyContact3D property = this.Property as PropertyContact3D;
@@ -216,11 +214,11 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                 {
                     if (property.Function != null)
                     {
-                        reader2.ReadToNextSibling("Function");
-                        property.Function.ReadTemplate(reader2);
+                        subReader.ReadToNextSibling("Function");
+                        property.Function.ReadTemplate(subReader);
                     }
-                    reader2.ReadToNextSibling("UseNodeOnlyOption");
-                    string useOnlyOpt = reader2.ReadElementString();
+                    subReader.ReadToNextSibling("UseNodeOnlyOption");
+                    string useOnlyOpt = subReader.ReadElementString();
     
                     // Any text other than "true" in any letter case, including an empty element,
                     // sets the option to false.
@@ -236,9 +234,9 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                     // CrossCheck is the older boolean form of the point check; it is converted
                     // through LoadOldVersion, and a later PointCheck element, when present,
                     // overrides that result.
-                    if (reader2.IsStartElement("CrossCheck"))
+                    if (subReader.IsStartElement("CrossCheck"))
                     {
-                        string strCheck = reader2.ReadElementString().ToUpper();
+                        string strCheck = subReader.ReadElementString().ToUpper();
                         bool bCheck = false;
                         if (strCheck == "TRUE")
                         {
@@ -247,20 +245,20 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
                         property.PointCheck = property.LoadOldVersion(bCheck);
                     }
     
-                    if (reader2.IsStartElement("PointCheck"))
+                    if (subReader.IsStartElement("PointCheck"))
                     {
-                        string pataCheck = reader2.ReadElementString();
+                        string strPointCheck = subReader.ReadElementString();
                         // Enum.Parse throws on a name that is not a PointCheckType member, so a
                         // template must carry one of the enum names written by ToString in
                         // WriteTemplateImpl.
-                        property.PointCheck = (Managed.DAFUL.Contact.PropertyContact3D.PointCheckType)Enum.Parse(typeof(Managed.DAFUL.Contact.PropertyContact3D.PointCheckType), pataCheck);
+                        property.PointCheck = (Managed.DAFUL.Contact.PropertyContact3D.PointCheckType)Enum.Parse(typeof(Managed.DAFUL.Contact.PropertyContact3D.PointCheckType), strPointCheck);
                     }
                 }
     
             }
             finally
             {
-                reader2.Close();
+                subReader.Close();
                 // After the subtree is closed the outer reader can sit on whitespace between
                 // elements; moving to content leaves it on the next real node for the caller.
                 if (reader.NodeType == XmlNodeType.Whitespace)

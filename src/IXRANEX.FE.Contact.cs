@@ -202,54 +202,52 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 			// cannot run past it into the caller's siblings. Closing it in the finally block moves
 			// the outer reader to the end of the element even when parsing throws.
 			reader.MoveToContent();
-			XmlReader _read = reader.ReadSubtree();
+			XmlReader subReader = reader.ReadSubtree();
 			try
 			{
-				_read.ReadToDescendant("FTF3D");
-				_read.ReadToDescendant("Contact");
-				base.ReadTemplateImpl(_read);
-				_read.ReadToNextSibling("BaseGeometry");
-				_read.ReadToDescendant("FullName");
-				string strName = _read.ReadElementString();
+				subReader.ReadToDescendant("FTF3D");
+				subReader.ReadToDescendant("Contact");
+				base.ReadTemplateImpl(subReader);
+				subReader.ReadToNextSibling("BaseGeometry");
+				subReader.ReadToDescendant("FullName");
+				string strName = subReader.ReadElementString();
 				ObjectBase baseGeom = base.Document.Find(strName);
 				// The geometry is reassigned, and the update and navigator events are raised, only
 				// when the name resolves and differs from the current one. Re-reading the same
 				// template therefore raises nothing.
 				if(baseGeom != null && baseGeom != this.BaseGeom.Geometry)
 				{
-					IContactable p = baseGeom as IContactable;
-					this.BaseGeom.Geometry = p;
+					this.BaseGeom.Geometry = baseGeom as IContactable;
 					this.raise_OnUpdate(this.BaseGeom, new Managed.LinkEventArgs(Managed.NotifyReason.Modify));
-					string _str_skeleton = ((INavigatorItem)this).GetModelNavigatorInformation();
-					base.Document.raise_OnChildUpdated(this, new Managed.DocumentEventArgs(_str_skeleton));
+					string navigatorString = ((INavigatorItem)this).GetModelNavigatorInformation();
+					base.Document.raise_OnChildUpdated(this, new Managed.DocumentEventArgs(navigatorString));
 				}
 				// This consumes the BaseGeometry end tag so that ReadToNextSibling searches at
 				// that level.
-				_read.ReadEndElement();
-				_read.ReadToNextSibling("ActionGeometry");
-				_read.ReadToDescendant("FullName");
-				strName = _read.ReadElementString();
+				subReader.ReadEndElement();
+				subReader.ReadToNextSibling("ActionGeometry");
+				subReader.ReadToDescendant("FullName");
+				strName = subReader.ReadElementString();
 				ObjectBase actionGeom = base.Document.Find(strName);
 				if(actionGeom != null && actionGeom != this.ActionGeom.Geometry)
 				{
-					IContactable p = actionGeom as IContactable;
-					this.ActionGeom.Geometry = p;
+					this.ActionGeom.Geometry = actionGeom as IContactable;
 					this.raise_OnUpdate(this.ActionGeom, new Managed.LinkEventArgs(Managed.NotifyReason.Modify));
-					string _str_skeleton = ((INavigatorItem)this).GetModelNavigatorInformation();
-					base.Document.raise_OnChildUpdated(this, new Managed.DocumentEventArgs(_str_skeleton));
+					string navigatorString = ((INavigatorItem)this).GetModelNavigatorInformation();
+					base.Document.raise_OnChildUpdated(this, new Managed.DocumentEventArgs(navigatorString));
 				}
-				_read.ReadEndElement();
+				subReader.ReadEndElement();
 				PropertyContact3D cp = this.Property;
 				if(cp != null)
 				{
 					if(cp.Function != null)
 					{
-						_read.ReadToNextSibling("Function");
-						cp.Function.ReadTemplate(_read);
+						subReader.ReadToNextSibling("Function");
+						cp.Function.ReadTemplate(subReader);
 					}
 					
-					_read.ReadToNextSibling("UseNodeOnlyOption");
-					string strCheck = _read.ReadElementString();
+					subReader.ReadToNextSibling("UseNodeOnlyOption");
+					string strCheck = subReader.ReadElementString();
 					// The comparison ignores case, and any text other than "true" sets the option
 					// to false.
 					if(strCheck.ToUpper() == "TRUE")
@@ -259,26 +257,26 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 					
 					// CrossCheck is the older boolean form and is converted by LoadOldVersion. It
 					// is read before PointCheck, so when both are present PointCheck wins.
-					if(_read.IsStartElement("CrossCheck"))
+					if(subReader.IsStartElement("CrossCheck"))
 					{
-						strCheck = _read.ReadElementString().ToUpper();
+						strCheck = subReader.ReadElementString().ToUpper();
 						bool bCheck = false;
 						if(strCheck == "TRUE")
 							bCheck = true;
 						cp.PointCheck = cp.LoadOldVersion(bCheck);
 					}
 					
-					if(_read.IsStartElement("PointCheck"))
+					if(subReader.IsStartElement("PointCheck"))
 					{
 						// Enum.Parse throws on any name that is not a PointCheckType member. An
 						// unknown value aborts the rest of the read.
-						cp.PointCheck = (PropertyContact3D.PointCheckType)Enum.Parse(typeof(PropertyContact3D.PointCheckType),_read.ReadElementString());
+						cp.PointCheck = (PropertyContact3D.PointCheckType)Enum.Parse(typeof(PropertyContact3D.PointCheckType),subReader.ReadElementString());
 					}
 				}
 			}
 			finally
 			{
-				_read.Close();
+				subReader.Close();
 				// After the subtree closes, the outer reader may sit on whitespace. Moving to
 				// content lets the caller's next sibling read see an element.
 				if(reader.NodeType == XmlNodeType.Whitespace)

@@ -131,8 +131,7 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 				// existing link.
 				if (BaseGeomObject != null && BaseGeomObject != BaseGeom.Geometry)
 				{
-					IContactable aGeomEntity = BaseGeomObject as IContactable;
-					BaseGeom.Geometry = aGeomEntity;
+					BaseGeom.Geometry = BaseGeomObject as IContactable;
 					raise_OnUpdate(BaseGeom, new LinkEventArgs(NotifyReason.LinkLost));
 				}
 				// Consumes the BaseGeometry end tag so the sibling search for ActionGeometry
@@ -144,11 +143,9 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 				string ActionGeomFullName = subReader.ReadElementString();
 				ObjectBase ActionGeomObject = this.Document.Find(ActionGeomFullName);
 
-				ObjectBase anObject = ActionGeomObject;
-				if (anObject != null && anObject != ActionGeom.Geometry)
+				if (ActionGeomObject != null && ActionGeomObject != ActionGeom.Geometry)
 				{
-					IContactable aGeomEntity = anObject as IContactable;
-					ActionGeom.Geometry = aGeomEntity;
+					ActionGeom.Geometry = ActionGeomObject as IContactable;
 					raise_OnUpdate(ActionGeom, new LinkEventArgs(NotifyReason.LinkLost));
 				}
 				subReader.ReadEndElement();
