@@ -299,22 +299,22 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 			// This assumes the document is a Document3D. Half the icon size is the half-width of
 			// each marker.
 			double dIconSize = (this.Document as Document3D).IconSize/2;
-			VectorBase[] direction = new VectorBase[2];
+			VectorBase[] points = new VectorBase[2];
 			VectorBase[] normal = new VectorBase[2];
 			// If either surface cannot supply a point and normal, nothing is drawn.
-			if(!this.BaseGeom.GetPointDirectionOnGeometry(ref direction[0],ref normal[0]))
+			if(!this.BaseGeom.GetPointDirectionOnGeometry(ref points[0],ref normal[0]))
 				return;
-			if(!this.ActionGeom.GetPointDirectionOnGeometry(ref direction[1],ref normal[1]))
+			if(!this.ActionGeom.GetPointDirectionOnGeometry(ref points[1],ref normal[1]))
 				return;
 			// Coincident end points would make v1 zero and leave no direction for the icon frame.
 			// The end point is pushed one icon size along the base normal.
-			if(direction[0] == direction[1])
-				direction[1] += normal[0]*((this.Document as Document3D).IconSize);
-			canvas.DrawPolyline(direction);
+			if(points[0] == points[1])
+				points[1] += normal[0]*((this.Document as Document3D).IconSize);
+			canvas.DrawPolyline(points);
 
 			// v1 runs from base to action. d1 is orthogonal to it and d2 = v1 x d1 completes the
 			// frame. Only d2 is normalised, so d1 keeps whatever length GetOrthoVector returns.
-			VectorBase v1 = (direction[1] - direction[0]);
+			VectorBase v1 = (points[1] - points[0]);
 			VectorBase d1 = v1.GetOrthoVector();
 			VectorBase d2 = v1*d1;
 			d2.MakeUnitVector();
@@ -327,8 +327,8 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 
 			// The first icon sits 40% of the way from the base point and spans ±dIconSize across
 			// d1. Its prongs lean back by a fifth of v1.
-			bound1[0] = (direction[0]+v1*0.4) + d1*dIconSize;
-			bound1[1] = (direction[0]+v1*0.4) - d1*dIconSize;
+			bound1[0] = (points[0]+v1*0.4) + d1*dIconSize;
+			bound1[1] = (points[0]+v1*0.4) - d1*dIconSize;
 
 			bodyBase1[0] = bound1[1];
 			bodyBase1[1] = bound1[1] + d2*dIconSize - v1/5;
@@ -338,15 +338,15 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 			bodyBase1[5] = bound1[1] - d2*dIconSize - v1/5;
 			bodyBase1[6] = bound1[1];
 
-			bodyAct1[1] = (direction[0]+v1*0.4) + (d1*dIconSize)/2;
+			bodyAct1[1] = (points[0]+v1*0.4) + (d1*dIconSize)/2;
 			bodyAct1[0] = bodyAct1[1] + d2*dIconSize - v1/5;
 			bodyAct1[2] = bodyAct1[1] - d2*dIconSize - v1/5;     
 
-			bodyCull1[1] = (direction[0]+v1*0.4);
+			bodyCull1[1] = (points[0]+v1*0.4);
 			bodyCull1[0] = bodyCull1[1] + d2*dIconSize - v1/5;
 			bodyCull1[2] = bodyCull1[1] - d2*dIconSize - v1/5;
            
-			bodyAlt1[1] = (direction[0]+v1*0.4) - (d1*dIconSize)/2;
+			bodyAlt1[1] = (points[0]+v1*0.4) - (d1*dIconSize)/2;
 			bodyAlt1[0] = bodyAlt1[1] + d2*dIconSize - v1/5;
 			bodyAlt1[2] = bodyAlt1[1] - d2*dIconSize - v1/5;     
 
@@ -357,48 +357,38 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 			canvas.DrawPolyline(bodyAlt1);
 
 
-			VectorBase v2 = v1;
-			VectorBase d3 = d1;
-			VectorBase d4 = d2;
-
 			// The second icon reuses the arrays of the first. The first set must be drawn before
 			// these assignments overwrite their points.
-			VectorBase[] bound2 = bound1;
-			VectorBase[] bodyBase2 = bodyBase1;
-			VectorBase[] bodyAct2 = bodyAct1;
-			VectorBase[] bodyCull2 = bodyCull1;
-			VectorBase[] bodyAlt2 = bodyAlt1;
-
 			// The mirrored icon sits 40% back from the action point, with prongs leaning toward
 			// it.
-			bound2[0] = (direction[1]-v2*0.4) + d3*dIconSize;
-			bound2[1] = (direction[1]-v2*0.4) - d3*dIconSize;
+			bound1[0] = (points[1]-v1*0.4) + d1*dIconSize;
+			bound1[1] = (points[1]-v1*0.4) - d1*dIconSize;
 
-			bodyBase2[0] = bound2[1];
-			bodyBase2[1] = bound2[1] + d4*dIconSize + v2/5;
-			bodyBase2[2] = bound2[0] + d4*dIconSize + v2/5;
-			bodyBase2[3] = bound2[0];
-			bodyBase2[4] = bound2[0] - d4*dIconSize + v2/5;
-			bodyBase2[5] = bound2[1] - d4*dIconSize + v2/5;
-			bodyBase2[6] = bound2[1];
+			bodyBase1[0] = bound1[1];
+			bodyBase1[1] = bound1[1] + d2*dIconSize + v1/5;
+			bodyBase1[2] = bound1[0] + d2*dIconSize + v1/5;
+			bodyBase1[3] = bound1[0];
+			bodyBase1[4] = bound1[0] - d2*dIconSize + v1/5;
+			bodyBase1[5] = bound1[1] - d2*dIconSize + v1/5;
+			bodyBase1[6] = bound1[1];
 
-			bodyAct2[1] = (direction[1]-v2*0.4) + (d3*dIconSize)/2;
-			bodyAct2[0] = bodyAct2[1] + d4*dIconSize + v2/5;
-			bodyAct2[2] = bodyAct2[1] - d4*dIconSize + v2/5;     
+			bodyAct1[1] = (points[1]-v1*0.4) + (d1*dIconSize)/2;
+			bodyAct1[0] = bodyAct1[1] + d2*dIconSize + v1/5;
+			bodyAct1[2] = bodyAct1[1] - d2*dIconSize + v1/5;     
 
-			bodyCull2[1] = (direction[1]-v2*0.4);
-			bodyCull2[0] = bodyCull2[1] + d4*dIconSize + v2/5;
-			bodyCull2[2] = bodyCull2[1] - d4*dIconSize + v2/5;
+			bodyCull1[1] = (points[1]-v1*0.4);
+			bodyCull1[0] = bodyCull1[1] + d2*dIconSize + v1/5;
+			bodyCull1[2] = bodyCull1[1] - d2*dIconSize + v1/5;
            
-			bodyAlt2[1] = (direction[1]-v2*0.4) - (d3*dIconSize)/2;
-			bodyAlt2[0] = bodyAlt2[1] + d4*dIconSize + v2/5;
-			bodyAlt2[2] = bodyAlt2[1] - d4*dIconSize + v2/5;     
+			bodyAlt1[1] = (points[1]-v1*0.4) - (d1*dIconSize)/2;
+			bodyAlt1[0] = bodyAlt1[1] + d2*dIconSize + v1/5;
+			bodyAlt1[2] = bodyAlt1[1] - d2*dIconSize + v1/5;     
 
-			canvas.DrawPolyline(bound2);
-			canvas.DrawPolyline(bodyBase2);
-			canvas.DrawPolyline(bodyAct2);
-			canvas.DrawPolyline(bodyCull2);
-			canvas.DrawPolyline(bodyAlt2);
+			canvas.DrawPolyline(bound1);
+			canvas.DrawPolyline(bodyBase1);
+			canvas.DrawPolyline(bodyAct1);
+			canvas.DrawPolyline(bodyCull1);
+			canvas.DrawPolyline(bodyAlt1);
 			
 		}		
 
