@@ -64,7 +64,6 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 				{
 					// The scaling uses only the force-per-length factor.
 					double dFL = factor["F/L"];
-					double dFTT = factor["FT/L"];
 					dStiffCoef *= dFL*1000;
 				}
 				
@@ -178,11 +177,11 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 			writer.WriteStartElement("BaseGeometry");
 			// Geometries are saved by full name and resolved again through Document.Find when
 			// read.
-			string strName = ((ContactGeomBase<PropertyContactGeom3D>)this.BaseGeom).GeometryFullName;
+			string strName = this.BaseGeom.GeometryFullName;
 			writer.WriteElementString("FullName", strName);
 			writer.WriteEndElement();
 			writer.WriteStartElement("ActionGeometry");
-			strName = ((ContactGeomBase<PropertyContactGeom3D>)this.ActionGeom).GeometryFullName;
+			strName = this.ActionGeom.GeometryFullName;
 			writer.WriteElementString("FullName", strName);
 			writer.WriteEndElement();
 			PropertyContact3D pp = this.Property;
@@ -634,7 +633,6 @@ namespace IXRANEX.Managed.DAFUL.FE.Contact
 				if(factor != null)
 				{
 					double dFL = factor["F/L"];
-					double dFTT = factor["FT/L"];
 					dStiffCoef *= dFL*1000;
 				}
 				
